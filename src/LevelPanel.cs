@@ -174,7 +174,7 @@ public class LevelPanel : MonoBehaviour
             // levelVisual / numCols is integer division, so the Ceil has no effect and the row is
             // simply the quotient.
             yPos = -7f-Mathf.Ceil(levelVisual / numCols)*rowSpace;
-            Button go = Instantiate(levelButton, new Vector3(), Quaternion.identity) as Button;
+            Button go = Instantiate(this.levelButton, new Vector3(), Quaternion.identity) as Button;
             int level = levelVisual + 1;
             go.GetComponentInChildren<LevelButton>().level = level;
             levelDisp = level;

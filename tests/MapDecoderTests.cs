@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MapDecoderTests
+{
+    /// <summary>A 4x4 board from rows written top first, laid over level 1, with its start tiles as GameView collects them.</summary>
+    static MapDecoder Board(out List<TileData> starts, params string[] rows)
+    {
+        var map = new MapDecoder();
+        map.LoadLevelFromResources(1);
+        starts = new List<TileData>();
+        for (int line = 0; line < 4; line++)
+            for (int x = 0; x < 4; x++)
+            {
+                int code = int.Parse(rows[line].Split(',')[x]);
+                map.SetTile(x, 3 - line, code);
+                var data = new TileData(code) { initPos = new Vector2(x, 3 - line) };
+                if (data.isStart)
+                    starts.Add(data);
+            }
+        return map;
+    }
+
+    static string Check(params string[] rows)
+    {
+        List<TileData> starts;
+        MapDecoder map = Board(out starts, rows);
+        string result = "";
+        map.LevelPlay += () => result += "play";
+        map.LevelComplete += () => result += "complete";
+        map.CheckLevel(starts, Enumerable.Range(0, 62).Select(code => new TileData(code)).ToList());
+        return result;
+    }
+
+    [Fact]
+    public void LoadsTheFirstLineAsTheMoveLimitAndTheRowsTopFirst()
+    {
+        var map = new MapDecoder();
+        map.LoadLevelFromResources(1);
+        string[] lines = Resources.Load<TextAsset>("level1").text.Split('\n');
+        Assert.Equal(int.Parse(lines[0]), map.maxMoves);
+        Assert.Equal(1, map.level);
+        Assert.Equal(int.Parse(lines[1].Split(',')[0]), map.GetTile(0, map.rows - 1));
+        Assert.Equal(int.Parse(lines[map.rows].Split(',')[map.columns - 1]), map.GetTile(map.columns - 1, 0));
+    }
+
+    [Fact]
+    public void MoveLimitCountsTheEmptyCellsUpToTheEdgeOrTheNextTile()
+    {
+        List<TileData> starts;
+        MapDecoder map = Board(out starts, "0,0,0,0", "1,0,0,61", "0,0,0,0", "0,0,2,0");
+        Vector2 cell = new Vector2(0, 2);
+        Assert.Equal(2, map.GetMoveLimit(cell, 1));
+        Assert.Equal(0, map.GetMoveLimit(cell, 3));
+        Assert.Equal(1, map.GetMoveLimit(cell, 0));
+        Assert.Equal(2, map.GetMoveLimit(cell, 2));
+        Assert.Equal(0, map.GetMoveLimit(new Vector2(2, 0), 2));
+        Assert.Equal(1, map.GetMoveLimit(new Vector2(2, 0), 1));
+    }
+
+    [Fact]
+    public void AJoinedPathCompletesTheLevel()
+    {
+        Assert.Equal("complete", Check("4,1,1,5", "2,0,0,7", "3,5,0,8", "0,3,1,6"));
+        // The fixed start opens to the right and the fixed end to the left.
+        Assert.Equal("complete", Check("0,0,0,0", "37,1,38,0", "0,0,0,0", "0,0,0,0"));
+    }
+
+    [Fact]
+    public void APipeOfAnotherColourOrAnEndFacingAwayBreaksThePath()
+    {
+        Assert.Equal("play", Check("4,9,1,5", "2,0,0,7", "3,5,0,8", "0,3,1,6"));
+        Assert.Equal("play", Check("0,0,0,0", "37,1,8,0", "0,0,0,0", "0,0,0,0"));
+        Assert.Equal("play", Check("0,0,0,0", "37,1,1,1", "0,0,0,0", "0,0,0,0"));
+    }
+
+    [Fact]
+    public void APathRunsThroughACrossingTileOfItsColour()
+    {
+        // 25 is a vertical pipe of colour 0 over a horizontal pipe of colour 1.
+        Assert.Equal("complete", Check("0,8,0,0", "45,25,46,0", "0,7,0,0", "0,0,0,0"));
+        Assert.Equal("play", Check("0,8,0,0", "45,26,46,0", "0,7,0,0", "0,0,0,0"));
+    }
+
+    [Fact]
+    public void EveryStartMustBeJoined()
+    {
+        Assert.Equal("play", Check("0,8,0,0", "45,25,1,46", "0,7,0,0", "0,0,0,0"));
+    }
+}
