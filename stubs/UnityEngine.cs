@@ -269,10 +269,10 @@ namespace UnityEngine
             }
             Component component = (Component)obj;
             component.gameObject.components.Remove(component);
-            component.destroyed = true;
             MonoBehaviour behaviour = component as MonoBehaviour;
             if (behaviour != null && behaviour.awoken)
                 behaviour.Send("OnDestroy");
+            component.destroyed = true;
         }
 
         /// <summary>The components of type T on active objects, in scene order.</summary>
@@ -449,11 +449,17 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static bool loading = true;
 
+        /// <summary>The scene's objects that have no parent, in the order they were made.</summary>
+        public static GameObject[] roots
+        {
+            get { return GameObject.all.Where(g => g.transform.parent == null).ToArray(); }
+        }
+
         /// <summary>Ends the scene's loading: every behaviour on an active object gets Awake, in scene order.</summary>
         public static void Wake()
         {
             loading = false;
-            foreach (GameObject go in GameObject.all.Where(g => g.transform.parent == null).ToList())
+            foreach (GameObject go in roots)
                 Wake(go);
         }
 
@@ -500,7 +506,7 @@ namespace UnityEngine
         /// <summary>Destroys every object, so that a new scene can be built and woken.</summary>
         public static void Unload()
         {
-            foreach (GameObject go in GameObject.all.Where(g => g.transform.parent == null).ToList())
+            foreach (GameObject go in roots)
                 Object.Destroy(go);
             invokes.Clear();
             loading = true;
