@@ -146,6 +146,9 @@ public class LevelPanel : MonoBehaviour
 
     void EnableButtons(bool enabled)
     {
+        prevButton.enabled = enabled;
+        nextButton.enabled = enabled;
+        closeButton.enabled = enabled;
     }
 
     /// <summary>

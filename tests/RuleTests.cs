@@ -28,6 +28,21 @@ public class RuleTests
     }
 
     [Fact]
+    public void ThePickerTakesNoTapWhileItSlidesIn()
+    {
+        var play = new Play();
+        Play.Get<Button>("HomePanel/levelButton").OnPointerClick(null);
+        play.host.Run(0.1f);
+        Play.Get<Button>("LevelPanel/closeButton").OnPointerClick(null);
+        play.host.Run(2f);
+        string screen = play.Do();
+        Assert.DoesNotContain("HomePanel", screen);
+        Assert.Contains("LevelPanel/closeButton [button, can press]", screen);
+        Assert.Contains(Button + "#3/levelText: 3", play.Do("click LevelPanel/nextButton", "click LevelPanel/prevButton"));
+        Assert.Contains("HomePanel/startButton [button, can press]", play.Do("click LevelPanel/closeButton"));
+    }
+
+    [Fact]
     public void ThePickerOpensFromTheLosePanelWithTheNextLevelReached()
     {
         var play = new Play();
