@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum LeanTweenType { linear, easeOutQuad, easeInOutQuad, easeOutElastic, easeOutBack }
+public enum LeanTweenType { easeOutQuad, easeInOutQuad, easeOutElastic, easeOutBack }
 
 public class LTDescr
 {

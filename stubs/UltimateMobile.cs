@@ -83,7 +83,7 @@ public class UM_BillingAnswer : MonoBehaviour
     }
 }
 
-public enum UM_ConnectionState { UNDEFINED, CONNECTING, CONNECTED, DISCONNECTED }
+public enum UM_ConnectionState { DISCONNECTED, CONNECTED }
 
 public class UM_GameServiceManager
 {

@@ -24,11 +24,9 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0f) { }
         public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static bool operator ==(Vector3 a, Vector3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z); }
@@ -51,8 +49,8 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float width, height;
-        public Rect(float width, float height) { this.width = width; this.height = height; }
+        public float width;
+        public Rect(float width) { this.width = width; }
     }
 
     public static class Mathf
@@ -62,9 +60,9 @@ namespace UnityEngine
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
     }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
-    public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer, LinuxPlayer }
+    public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer }
 
     public enum SystemLanguage
     {
@@ -73,7 +71,7 @@ namespace UnityEngine
         Vietnamese, Unknown
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { LowerCenter }
 
     public static class Time
     {
@@ -376,7 +374,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
     }
@@ -528,7 +525,7 @@ namespace UnityEngine
         public Sprite(string name, float pixels)
         {
             this.name = name;
-            rect = new Rect(pixels, pixels);
+            rect = new Rect(pixels);
         }
     }
 
