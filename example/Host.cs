@@ -203,7 +203,9 @@ public class Host
         var seen = new Dictionary<string, int>();
         foreach (GameObject go in objects)
         {
-            int index = seen[go.name] = seen.TryGetValue(go.name, out index) ? index + 1 : 1;
+            int index;
+            seen.TryGetValue(go.name, out index);
+            seen[go.name] = ++index;
             if (!go.activeInHierarchy || go == prefabs || go.name.StartsWith("~"))
                 continue;
             string path = parentPath + go.name + (index > 1 ? "#" + index : "");

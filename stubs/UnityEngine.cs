@@ -231,7 +231,7 @@ namespace UnityEngine
                     Object target;
                     if (value is Object && map.TryGetValue((Object)value, out target))
                         field.SetValue(c, target);
-                    else if (value is Events.UnityEventBase)
+                    else if (value is Events.UnityEventBase) // listeners added at run time stay with the original
                         field.SetValue(c, Activator.CreateInstance(value.GetType()));
                 }
             copy.transform.position = position;
