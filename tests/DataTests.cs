@@ -1,26 +1,7 @@
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
 using Xunit;
 
 public class DataTests
 {
-    static bool Complete(MapDecoder map)
-    {
-        var starts = new List<TileData>();
-        for (int x = 0; x < map.columns; x++)
-            for (int y = 0; y < map.rows; y++)
-            {
-                var data = new TileData(map.GetTile(x, y)) { initPos = new Vector2(x, y) };
-                if (data.isStart)
-                    starts.Add(data);
-            }
-        bool complete = false;
-        map.LevelComplete += () => complete = true;
-        map.CheckLevel(starts, Enumerable.Range(0, 62).Select(code => new TileData(code)).ToList());
-        return complete;
-    }
-
     [Fact]
     public void EveryLevelIsItsGoalScrambledByMovableTiles()
     {
@@ -31,7 +12,7 @@ public class DataTests
             var goal = new MapDecoder2();
             goal.LoadLevelFromResources(level);
             Assert.Equal((goal.rows, goal.columns), (map.rows, map.columns));
-            Assert.False(Complete(map), "level " + level);
+            Assert.True(MapDecoderTests.Check(map) == "play", "level " + level);
             for (int x = 0; x < map.columns; x++)
                 for (int y = 0; y < map.rows; y++)
                 {
@@ -40,7 +21,7 @@ public class DataTests
                         Assert.Equal(code, map.GetTile(x, y));
                     map.SetTile(x, y, code);
                 }
-            Assert.True(Complete(map), "goal " + level);
+            Assert.True(MapDecoderTests.Check(map) == "complete", "goal " + level);
         }
     }
 

@@ -5,28 +5,30 @@ using Xunit;
 
 public class MapDecoderTests
 {
-    /// <summary>A 4x4 board from rows written top first, laid over level 1, with its start tiles as GameView collects them.</summary>
-    static MapDecoder Board(out List<TileData> starts, params string[] rows)
+    /// <summary>A 4x4 board from rows written top first, laid over level 1.</summary>
+    static MapDecoder Board(params string[] rows)
     {
         var map = new MapDecoder();
         map.LoadLevelFromResources(1);
-        starts = new List<TileData>();
         for (int line = 0; line < 4; line++)
             for (int x = 0; x < 4; x++)
-            {
-                int code = int.Parse(rows[line].Split(',')[x]);
-                map.SetTile(x, 3 - line, code);
-                var data = new TileData(code) { initPos = new Vector2(x, 3 - line) };
-                if (data.isStart)
-                    starts.Add(data);
-            }
+                map.SetTile(x, 3 - line, int.Parse(rows[line].Split(',')[x]));
         return map;
     }
 
-    static string Check(params string[] rows)
+    static string Check(params string[] rows) { return Check(Board(rows)); }
+
+    /// <summary>CheckLevel with the start tiles collected as GameView does, and what it raised.</summary>
+    public static string Check(MapDecoder map)
     {
-        List<TileData> starts;
-        MapDecoder map = Board(out starts, rows);
+        var starts = new List<TileData>();
+        for (int x = 0; x < map.columns; x++)
+            for (int y = 0; y < map.rows; y++)
+            {
+                var data = new TileData(map.GetTile(x, y)) { initPos = new Vector2(x, y) };
+                if (data.isStart)
+                    starts.Add(data);
+            }
         string result = "";
         map.LevelPlay += () => result += "play";
         map.LevelComplete += () => result += "complete";
@@ -49,8 +51,7 @@ public class MapDecoderTests
     [Fact]
     public void MoveLimitCountsTheEmptyCellsUpToTheEdgeOrTheNextTile()
     {
-        List<TileData> starts;
-        MapDecoder map = Board(out starts, "0,0,0,0", "1,0,0,61", "0,0,0,0", "0,0,2,0");
+        MapDecoder map = Board("0,0,0,0", "1,0,0,61", "0,0,0,0", "0,0,2,0");
         Vector2 cell = new Vector2(0, 2);
         Assert.Equal(2, map.GetMoveLimit(cell, 1));
         Assert.Equal(0, map.GetMoveLimit(cell, 3));
