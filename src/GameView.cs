@@ -20,6 +20,7 @@ public class GameView : MonoBehaviour
 	;
 
 	State state;
+	State resumeState = State.PLAY;
 	public GameObject levelHint;
 	public GameObject tile;
 	public Material spriteMaterial;
@@ -141,7 +142,9 @@ public class GameView : MonoBehaviour
 
 	void OnGameResume ()
 	{
-		state = State.PLAY;
+		// No in the exit dialog goes back to the state the dialog found, so the home board stays inert.
+		state = resumeState;
+		resumeState = State.PLAY;
 	}
 
 	void OnGamePause ()
@@ -151,6 +154,7 @@ public class GameView : MonoBehaviour
 
 	void OnGameExit ()
 	{
+		resumeState = state;
 		state = State.IDLE;
 	}
 

@@ -238,6 +238,10 @@ public class JobTests
         screen = play.Do("click ExitPanel/noButton");
         Assert.DoesNotContain("ExitPanel", screen);
         Assert.Contains("HomePanel/startButton [button, can press]", screen);
+        // The home board stays inert after No.
+        screen = play.Do(Play.Win);
+        Assert.Contains(Board1, screen);
+        Assert.DoesNotContain("WonPanel", screen);
         play.Do("key Escape", "click ExitPanel/yesButton");
         Assert.True(play.host.quit);
     }
