@@ -541,10 +541,11 @@ public class GameView : MonoBehaviour
 
 	public void GameHintOff()
 	{
-		if (state == State.IDLE)
-			return;
+		// The board always comes back; only the game-over check waits for play.
 		gameObject.SetActive(true);
 		levelHint.SetActive(false);
+		if (state == State.IDLE)
+			return;
 
 		CheckGameOver();
 	}

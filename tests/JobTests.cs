@@ -142,8 +142,13 @@ public class JobTests
         screen = play.Do("release GamePanel/hintButton");
         Assert.DoesNotContain("goal board", screen);
         Assert.Contains(Board1, screen);
+        // Let go during a pause: the board is back when play resumes.
+        play.Do("press GamePanel/hintButton", "click GamePanel/pauseButton", "release GamePanel/hintButton");
+        screen = play.Do("click PausePanel/resumeButton");
+        Assert.DoesNotContain("goal board", screen);
+        Assert.Contains(Board1, screen);
         // A hint that takes the last move ends the game when it is let go.
-        play.Do(Play.Lose[0], Play.Lose[1], Play.Lose[2], Play.Lose[3], Play.Lose[4]);
+        play.Do(Play.Lose[0], Play.Lose[1], Play.Lose[2], Play.Lose[3]);
         Assert.DoesNotContain("LostPanel", play.Do("press GamePanel/hintButton"));
         Assert.Contains("LostPanel/bestscoreText", play.Do("release GamePanel/hintButton"));
     }
