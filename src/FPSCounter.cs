@@ -27,11 +27,11 @@ public class FPSCounter : MonoBehaviour
 
     void Update()
     {
-        timeleft -= Time.deltaTime;
+        timeleft -= Time.unscaledDeltaTime;
         // Sums per-frame rates scaled by timeScale, so the displayed value is the mean of those
-        // rates. For example, 0.5 s at 60 FPS gives about 30 samples of 60 each, averaging 60. A
-        // paused timeScale of 0 shows 0.
-        accum += Time.timeScale / Time.deltaTime;
+        // rates. For example, 0.5 s at 60 FPS gives about 30 samples of 60 each, averaging 60. The
+        // unscaled frame time keeps the timer running, so a paused timeScale of 0 shows 0.
+        accum += Time.timeScale / Time.unscaledDeltaTime;
         ++frames;
 
         if (timeleft <= 0.0)

@@ -77,6 +77,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime;
+        public static float unscaledDeltaTime;
     }
 
     public static class QualitySettings
@@ -477,6 +478,7 @@ namespace UnityEngine
         /// <summary>One frame: Start where it is due, then Update, then the Invoke calls that came due.</summary>
         public static void Frame(float seconds)
         {
+            Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Input.NextFrame();
             List<MonoBehaviour> behaviours = GameObject.all.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();

@@ -340,13 +340,15 @@ public class JobTests
     [Fact]
     public void TheFpsCounterShowsTheFrameRateInColour()
     {
-        new Play();
+        var play = new Play();
         Assert.Equal("60.00 FPS", Play.Get<Text>("FPSCounter/FPSText").text);
         Assert.Equal(Color.black, Play.Get<Text>("FPSCounter/FPSText").color);
         for (int frame = 0; frame < 4; frame++)
             PlayerLoop.Frame(0.2f);
         Assert.Equal("5.00 FPS", Play.Get<Text>("FPSCounter/FPSText").text);
         Assert.Equal(Color.red, Play.Get<Text>("FPSCounter/FPSText").color);
+        // The exit dialog stops time, which reads 0.
+        Assert.Contains("FPSCounter/FPSText: 0.00 FPS", play.Do("key Escape"));
     }
 }
 
