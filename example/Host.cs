@@ -232,9 +232,9 @@ public class Host
         foreach (Tile tile in Children(board.transform).Select(t => t.GetComponent<Tile>()).Where(t => t != null))
             codes[tile.xGrid, tile.yGrid] = tile.value;
         screen.AppendLine(title + " (cell corners; touch a tile at +0.5):");
-        screen.AppendLine("      " + string.Concat(Enumerable.Range(0, level.columns).Select(x => string.Format(CultureInfo.InvariantCulture, "{0,5}", "x" + (x - level.columns * 0.5f)))));
+        screen.AppendLine("      " + string.Concat(Enumerable.Range(0, level.columns).Select(x => string.Format(CultureInfo.InvariantCulture, "{0,6}", "x" + (x - level.columns * 0.5f)))));
         for (int y = level.rows - 1; y >= 0; y--)
             screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0,6}", "y" + (y - level.rows * 0.5f))
-                + string.Concat(Enumerable.Range(0, level.columns).Select(x => string.Format("{0,5}", codes[x, y]))));
+                + string.Concat(Enumerable.Range(0, level.columns).Select(x => string.Format("{0,6}", codes[x, y]))));
     }
 }

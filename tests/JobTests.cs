@@ -6,8 +6,8 @@ using Xunit;
 /// <summary>One test a job of ../shared/JOBS.md, played through the example's scene and input.</summary>
 public class JobTests
 {
-    const string Board1 = "    y0    0    2    0    7";
-    const string Slid1 = "    y0    2    0    0    7";
+    const string Board1 = "    y0     0     2     0     7";
+    const string Slid1 = "    y0     2     0     0     7";
 
     [Fact]
     public void StartShowsTheMenuOverTheCurrentBoard()
@@ -49,7 +49,7 @@ public class JobTests
         // The start tile is fixed, and a tile next to nothing empty stays.
         screen = play.Do("drag 1.5 0.5 0.5 0.5", "drag 1.5 1.5 1.5 0.5");
         Assert.Contains(Slid1, screen);
-        Assert.Contains("    y1    4    1    1    5", screen);
+        Assert.Contains("    y1     4     1     1     5", screen);
         Assert.Contains("GamePanel/moveText: 1/7", screen);
     }
 
@@ -137,7 +137,7 @@ public class JobTests
         string screen = play.Do("press GamePanel/hintButton");
         Assert.Contains("goal board", screen);
         Assert.DoesNotContain(Board1, screen);
-        Assert.Contains("    y0    2    0    0    7", screen);
+        Assert.Contains("    y0     2     0     0     7", screen);
         Assert.Contains("GamePanel/moveText: 1/7", screen);
         screen = play.Do("release GamePanel/hintButton");
         Assert.DoesNotContain("goal board", screen);
