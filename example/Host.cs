@@ -114,6 +114,13 @@ public class Host
                 field.SetValue(behaviour, type == typeof(GameObject) ? child : type == typeof(RectTransform) ? child.transform : (object)child.AddComponent(type));
             }
         }
+        // A button's label is the button's child and hides with it: NAMEText goes under NAMEButton.
+        foreach (FieldInfo field in behaviour.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.Name.EndsWith("Text")))
+        {
+            FieldInfo button = behaviour.GetType().GetField(field.Name.Replace("Text", "Button"));
+            if (button != null)
+                ((Text)field.GetValue(behaviour)).transform.SetParent(((Button)button.GetValue(behaviour)).transform);
+        }
     }
 
     public void Run(float seconds)

@@ -176,11 +176,11 @@ public class JobTests
         var play = new Play();
         string screen = play.Do("click HomePanel/helpButton");
         Assert.Contains("HelpPanel/help1Text: Slide the tiles", screen);
-        Assert.DoesNotContain("restoreButton", screen);
+        Assert.DoesNotContain("HelpPanel/restore", screen);
         Assert.Contains("HomePanel/startButton [button, can press]", play.Do("click HelpPanel/closeButton"));
         play = new Play(platform: RuntimePlatform.IPhonePlayer);
         screen = play.Do("click HomePanel/helpButton", "click HelpPanel/restoreButton");
-        Assert.Contains("HelpPanel/restoreText: Restore purchases", screen);
+        Assert.Contains("HelpPanel/restoreButton/restoreText: Restore purchases", screen);
         Assert.Contains("restore purchases", play.Log());
         Assert.Contains("HomePanel/startButton [button, can press]", play.Do("key Escape"));
     }
