@@ -145,6 +145,9 @@ public class GameView : MonoBehaviour
 		// No in the exit dialog goes back to the state the dialog found, so the home board stays inert.
 		state = resumeState;
 		resumeState = State.PLAY;
+		// A hint let go during the pause skipped its game-over check; it runs now.
+		if (state == State.PLAY)
+			CheckGameOver();
 	}
 
 	void OnGamePause ()

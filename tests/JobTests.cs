@@ -151,6 +151,13 @@ public class JobTests
         play.Do(Play.Lose[0], Play.Lose[1], Play.Lose[2], Play.Lose[3]);
         Assert.DoesNotContain("LostPanel", play.Do("press GamePanel/hintButton"));
         Assert.Contains("LostPanel/bestscoreText", play.Do("release GamePanel/hintButton"));
+        // Let go during a pause, that last move ends the game when play resumes.
+        play = new Play();
+        play.Do("click HomePanel/startButton");
+        play.Do(Play.Lose[..6]);
+        play.Do("press GamePanel/hintButton", "click GamePanel/pauseButton", "release GamePanel/hintButton");
+        Assert.Contains("LostPanel/bestscoreText", play.Do("click PausePanel/resumeButton"));
+        Assert.Contains("GamePanel/moveText: 7/7", play.Do(Play.Slide));
     }
 
     [Fact]
