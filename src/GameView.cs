@@ -480,10 +480,9 @@ public class GameView : MonoBehaviour
 			{
 				for (int i = left; i <= right; i++)
 				{
-					// The snap radius is tileSize*scale/200, which is 0.64 for 128 px against a
-					// 1.0 spacing. The first match from the low end wins. With no match the tile
-					// returns to its own cell.
-					if (Mathf.Abs(selected.transform.position.x - gridPositions[i, selected.yGrid].x) < (tileSize * scale) / 200)
+					// The snap radius is half a cell, tileSize*scale/256, which is 0.5 for 128 px
+					// against a 1.0 spacing, so the nearest cell wins; exactly halfway, the low one.
+					if (Mathf.Abs(selected.transform.position.x - gridPositions[i, selected.yGrid].x) <= (tileSize * scale) / 256)
 					{
 						newX = i;
 						break;
@@ -495,7 +494,7 @@ public class GameView : MonoBehaviour
 			{
 				for (int i = down; i <= up; i++)
 				{
-					if (Mathf.Abs(selected.transform.position.y - gridPositions[selected.xGrid, i].y) < (tileSize * scale) / 200)
+					if (Mathf.Abs(selected.transform.position.y - gridPositions[selected.xGrid, i].y) <= (tileSize * scale) / 256)
 					{
 						newY = i;
 						break;

@@ -51,6 +51,10 @@ public class JobTests
         Assert.Contains(Slid1, screen);
         Assert.Contains("    y1     4     1     1     5", screen);
         Assert.Contains("GamePanel/moveText: 1/7", screen);
+        // Let go just past halfway to the next cell: the tile snaps to it, not back.
+        screen = play.Do("drag -1.5 0.5 -0.93 0.5");
+        Assert.Contains(Board1, screen);
+        Assert.Contains("GamePanel/moveText: 2/7", screen);
     }
 
     [Fact]
