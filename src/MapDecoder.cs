@@ -32,7 +32,7 @@ public class MapDecoder
 		this.level = level;
 		// "level{n}": the first line is the move limit, then the rows, top first.
 		TextAsset levelText = Resources.Load<TextAsset>("level" + level);
-		string[] levelItems = levelText.text.Split('\n');
+		string[] levelItems = levelText.text.TrimEnd().Split('\n');
 		maxMoves = int.Parse(levelItems[0]);
 
 		rows = levelItems.Length - 1;

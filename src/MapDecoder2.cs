@@ -24,13 +24,13 @@ public class MapDecoder2
 		{
 			// previous version
 			TextAsset levelText = Resources.Load<TextAsset>("level" + level);
-			string[] levelItems = levelText.text.Split('\n');
+			string[] levelItems = levelText.text.TrimEnd().Split('\n');
 			string sLevelItems = string.Join("\n", levelItems, 1, levelItems.Length - 1);
 			hintItems = sLevelItems.Split('\n');
 		}
 		else
 		{
-			hintItems = hintText.text.Split('\n');
+			hintItems = hintText.text.TrimEnd().Split('\n');
 		}
 
 		rows = hintItems.Length;

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -46,6 +48,22 @@ public class MapDecoderTests
         Assert.Equal(1, map.level);
         Assert.Equal(int.Parse(lines[1].Split(',')[0]), map.GetTile(0, map.rows - 1));
         Assert.Equal(int.Parse(lines[map.rows].Split(',')[map.columns - 1]), map.GetTile(map.columns - 1, 0));
+        // The same file saved with a newline at its end loads the same rows, and so does its goal.
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "level0.txt");
+        File.WriteAllText(file, string.Join("\n", lines) + "\n");
+        try
+        {
+            var saved = new MapDecoder();
+            saved.LoadLevelFromResources(0);
+            var goal = new MapDecoder2();
+            goal.LoadLevelFromResources(0);
+            Assert.Equal((map.rows, map.GetTile(0, 0)), (saved.rows, saved.GetTile(0, 0)));
+            Assert.Equal(map.rows, goal.rows);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
     }
 
     [Fact]
