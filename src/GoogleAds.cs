@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Every ad setup and every event subscription is skipped once ad removal has been bought, and
-/// OnDestroy checks the same flag so that subscribe and unsubscribe stay paired.
+/// OnDestroy checks for the banner that only that setup makes, so that subscribe and unsubscribe
+/// stay paired even when ad removal is bought in between.
 /// </summary>
 public class GoogleAds : MonoBehaviour
 {
@@ -47,9 +48,12 @@ public class GoogleAds : MonoBehaviour
 
 	void OnDestroy()
 	{
-		if (GameData.Instance.GetIAP (GameData.REMOVE_AD_ID))
+		if (banner == null)
 			return;
 
+        GoogleMobileAd.OnInterstitialLoaded -= OnInterstisialsLoaded;
+        GoogleMobileAd.OnInterstitialOpened -= OnInterstisialsOpen;
+        GoogleMobileAd.OnInterstitialClosed -= OnInterstitialClosed;
         GameController.OnGameHome -= OnGameHome;
         GameController.OnGameStart -= OnGameStart;
         GameController.OnGameLevel -= OnGameLevel;
