@@ -278,8 +278,9 @@ public class HomePanel : MonoBehaviour {
 
         } else {
 
-            // The handler removes itself when it fires, so each press before connecting adds one
-            // subscription.
+            // Removed first, so presses before connecting leave one subscription; it removes
+            // itself when it fires.
+            UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
             UM_GameServiceManager.OnPlayerConnected += OnPlayerConnected;
             UM_GameServiceManager.instance.Connect();
         }
