@@ -248,14 +248,14 @@ public class GameData
     }
 
     /// <summary>
-    /// movesUsed is really the moves left over. With maxMoves 10, 7 moves made and level 5, the
-    /// score is 100 + 5*(10+3) = 165. A negative remainder can drop the score, but it is floored at
+    /// With maxMoves 10, 7 moves made and level 5, the moves left are 3 and the score is
+    /// 100 + 5*(10+3) = 165. A negative remainder can drop the score, but it is floored at
     /// 50.
     /// </summary>
     private void OnLevelComplete(MapDecoder levelItem)
     {
-        int movesUsed = levelMaxMoves - levelMoves;
-        currLevelScore = 100 + currlevel * (10 + movesUsed);
+        int movesLeft = levelMaxMoves - levelMoves;
+        currLevelScore = 100 + currlevel * (10 + movesLeft);
         currLevelScore = currLevelScore < 50 ? 50 : currLevelScore;
 
 
@@ -270,16 +270,16 @@ public class GameData
         currLevelStar = 0;
         // With 4 or more moves left the player gets 3 stars, with 2-3 left 2 stars, with 0-1 left
         // 1 star; if the moves run over, the result stays 0 stars.
-        if (movesUsed >= 4)
+        if (movesLeft >= 4)
         {
             currLevelStar = 3;
         }
-        else if (movesUsed >= 2 && movesUsed < 4)
+        else if (movesLeft >= 2 && movesLeft < 4)
         {
             currLevelStar = 2;
         }
         
-		if (movesUsed >= 0 && movesUsed < 2)
+		if (movesLeft >= 0 && movesLeft < 2)
         {
             currLevelStar = 1;
         }
