@@ -267,11 +267,11 @@ public class GameView : MonoBehaviour
 
 		// This centres the grid. With rows=4 and spacer=1, y=3..0 sit at 1, 0, -1, -2, so a higher
 		// index means a higher or further-right position.
-		float yOffset = ((float)rows - 2.0f) * 0.5f * spacer;
+		float yOffset = (rows - 2.0f) * 0.5f * spacer;
 
 		for (int y = rows - 1; y >= 0; y--)
 		{
-			float xOffset = ((float)columns - 2.0f) * 0.5f * spacer;
+			float xOffset = (columns - 2.0f) * 0.5f * spacer;
 
 			for (int x = columns - 1; x >= 0; x--)
 			{
@@ -320,11 +320,11 @@ public class GameView : MonoBehaviour
 		float spacer2 = tileSize / 128.0f;
 		tiles2 = new List<GameObject>();
 
-		float yOffset = ((float)rows2 - 2.0f) * 0.5f * spacer2;
+		float yOffset = (rows2 - 2.0f) * 0.5f * spacer2;
 
 		for (int y = rows2 - 1; y >= 0; y--)
 		{
-			float xOffset = ((float)columns2 - 2.0f) * 0.5f * spacer2;
+			float xOffset = (columns2 - 2.0f) * 0.5f * spacer2;
 
 			for (int x = columns2 - 1; x >= 0; x--)
 			{
@@ -353,7 +353,7 @@ public class GameView : MonoBehaviour
 	GameObject CreateTile (Transform parent, Vector2 pos, Sprite sprite, bool collider)
 	{
 		float size = tileSize / 128.0f;
-		GameObject grid = Instantiate(tile, new Vector3(pos.x, pos.y, 0.0f), Quaternion.identity) as GameObject;
+		GameObject grid = Instantiate(tile, new Vector3(pos.x, pos.y, 0.0f), Quaternion.identity);
 		// Assigning parent keeps the world position, so grid positions are world coordinates, as
 		// the drag code compares them with transform.position.
 		grid.transform.parent = parent;
@@ -431,8 +431,8 @@ public class GameView : MonoBehaviour
 				xMove = position.x;
 				// Limit direction 3 is left and 1 is right, 0 is up and 2 is down. left..right
 				// must stay inside the grid or the gridPositions lookup throws.
-				left = selected.xGrid - (int)mapDecoder.GetMoveLimit(vPos, 3);
-				right = selected.xGrid + (int)mapDecoder.GetMoveLimit(vPos, 1);
+				left = selected.xGrid - mapDecoder.GetMoveLimit(vPos, 3);
+				right = selected.xGrid + mapDecoder.GetMoveLimit(vPos, 1);
 				min = gridPositions[left, selected.yGrid];
 				max = gridPositions[right, selected.yGrid];
 				if (xMove > max.x)
@@ -450,8 +450,8 @@ public class GameView : MonoBehaviour
 			if (moveVertical)
 			{
 				yMove = position.y;
-				up = selected.yGrid + (int)mapDecoder.GetMoveLimit(vPos, 0);
-				down = selected.yGrid - (int)mapDecoder.GetMoveLimit(vPos, 2);
+				up = selected.yGrid + mapDecoder.GetMoveLimit(vPos, 0);
+				down = selected.yGrid - mapDecoder.GetMoveLimit(vPos, 2);
 				min = gridPositions[selected.xGrid, down];
 				max = gridPositions[selected.xGrid, up];
 				if (yMove > max.y)

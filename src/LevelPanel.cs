@@ -177,7 +177,7 @@ public class LevelPanel : MonoBehaviour
             // levelVisual / numCols is integer division, so the Ceil has no effect and the row is
             // simply the quotient.
             yPos = -7f-Mathf.Ceil(levelVisual / numCols)*rowSpace;
-            Button go = Instantiate(this.levelButton, new Vector3(), Quaternion.identity) as Button;
+            Button go = Instantiate(this.levelButton, new Vector3(), Quaternion.identity);
             int level = levelVisual + 1;
             go.GetComponentInChildren<LevelButton>().level = level;
             levelDisp = level;
@@ -207,7 +207,7 @@ public class LevelPanel : MonoBehaviour
                 go.GetComponent<Image>().sprite = switchStates[0];
                 go.GetComponentInChildren<Button>().enabled = true;
             }
-            go.transform.SetParent(panel.transform as RectTransform);
+            go.transform.SetParent(panel.transform);
             go.GetComponent<RectTransform>().localScale = sc;
             pos.Set(xPos, yPos, 0f);
             go.GetComponent<RectTransform>().anchoredPosition = pos;

@@ -34,7 +34,7 @@ public class Tile : MonoBehaviour
 		{
 			fingerIndex = gesture.fingerIndex;
 			// Depth -camera.z projects the touch onto the z=0 plane where the tiles lie.
-			position = (Vector3)gesture.GetTouchToWorldPoint(-Camera.main.transform.position.z);
+			position = gesture.GetTouchToWorldPoint(-Camera.main.transform.position.z);
 			// Keeps the grab offset so the tile does not jump under the finger.
 			deltaPosition = position - transform.position;
 
@@ -47,7 +47,7 @@ public class Tile : MonoBehaviour
 		// Only the finger that started the drag moves the tile.
 		if (gesture.pickedObject == gameObject && fingerIndex == gesture.fingerIndex)
 		{
-			position = (Vector3)gesture.GetTouchToWorldPoint(-Camera.main.transform.position.z) - deltaPosition;
+			position = gesture.GetTouchToWorldPoint(-Camera.main.transform.position.z) - deltaPosition;
 			// Maps the angle to 0..360, so -90 becomes 270, matching GameView's ranges.
 			angle = gesture.GetSwipeOrDragAngle() < 0 ? gesture.GetSwipeOrDragAngle() + 360.0f : gesture.GetSwipeOrDragAngle();
 			GameController.ObjectDrag(gameObject, position, angle);
