@@ -37,8 +37,7 @@ public class FPSCounter : MonoBehaviour
         if (timeleft <= 0.0)
         {
             float fps = accum / frames;
-            string format = System.String.Format("{0:F2} FPS", fps);
-            FPSText.text = format;
+            FPSText.text = System.String.Format("{0:F2} FPS", fps);
             if (fps < 10)
             {
                 FPSText.color = Color.red;

@@ -157,8 +157,6 @@ public class LevelPanel : MonoBehaviour
     /// </summary>
     void GenerateLevels()
     {
-        int levelDisp;
-        int maxLevel = GameData.Instance.GetMaxLevel();
         // One past the last completed level is the highest level that can be played, so anything
         // above it shows a lock.
         int levelComplete = GameData.Instance.GetLevelComplete() + 1;
@@ -180,10 +178,9 @@ public class LevelPanel : MonoBehaviour
             Button go = Instantiate(this.levelButton, new Vector3(), Quaternion.identity);
             int level = levelVisual + 1;
             go.GetComponentInChildren<LevelButton>().level = level;
-            levelDisp = level;
             LevelButton levelButton = go.GetComponentInChildren<LevelButton>();
-            levelButton.levelText.text = levelDisp.ToString();
-            if (levelDisp > levelComplete)
+            levelButton.levelText.text = level.ToString();
+            if (level > levelComplete)
             {
                 levelButton.scoreText.text = string.Empty;
                 levelButton.locker.SetActive(true);
@@ -195,12 +192,12 @@ public class LevelPanel : MonoBehaviour
             }
             else
             {
-                levelButton.scoreText.text = GameData.Instance.GetLevelBestScore(levelDisp).ToString();
+                levelButton.scoreText.text = GameData.Instance.GetLevelBestScore(level).ToString();
                 levelButton.locker.SetActive(false);
                 levelButton.star1.SetActive(true);
                 levelButton.star2.SetActive(true);
                 levelButton.star3.SetActive(true);
-                int starCount = GameData.Instance.GetLevelStar(levelDisp);
+                int starCount = GameData.Instance.GetLevelStar(level);
                 levelButton.star1.GetComponent<Image>().sprite = starCount >= 1 ? switchStates[3] : switchStates[4];
                 levelButton.star2.GetComponent<Image>().sprite = starCount >= 2 ? switchStates[3] : switchStates[4];
                 levelButton.star3.GetComponent<Image>().sprite = starCount >= 3 ? switchStates[3] : switchStates[4];
@@ -243,41 +240,39 @@ public class LevelPanel : MonoBehaviour
             levelDisp = levelButton.level;
             if (levelDisp > maxLevel)
             {
-                LevelButton tempButton = g.GetComponentInChildren<LevelButton>();
-                tempButton.levelText.text = string.Empty;
-                tempButton.scoreText.text = string.Empty;
-                tempButton.locker.SetActive(false);
-                tempButton.star1.SetActive(false);
-                tempButton.star2.SetActive(false);
-                tempButton.star3.SetActive(false);
+                levelButton.levelText.text = string.Empty;
+                levelButton.scoreText.text = string.Empty;
+                levelButton.locker.SetActive(false);
+                levelButton.star1.SetActive(false);
+                levelButton.star2.SetActive(false);
+                levelButton.star3.SetActive(false);
                 g.GetComponent<Image>().sprite = switchStates[2];
                 g.GetComponentInChildren<Button>().enabled = false;
             }
             else
             {
-                LevelButton tempButton = g.GetComponentInChildren<LevelButton>();
-                tempButton.levelText.text = levelDisp.ToString();
+                levelButton.levelText.text = levelDisp.ToString();
                 if (levelDisp > levelComplete)
                 {
-                    tempButton.scoreText.text = string.Empty;
-                    tempButton.locker.SetActive(true);
-                    tempButton.star1.SetActive(false);
-                    tempButton.star2.SetActive(false);
-                    tempButton.star3.SetActive(false);
+                    levelButton.scoreText.text = string.Empty;
+                    levelButton.locker.SetActive(true);
+                    levelButton.star1.SetActive(false);
+                    levelButton.star2.SetActive(false);
+                    levelButton.star3.SetActive(false);
                     g.GetComponent<Image>().sprite = switchStates[1];
                     g.GetComponentInChildren<Button>().enabled = false;
                 }
                 else
                 {
-                    tempButton.scoreText.text = GameData.Instance.GetLevelBestScore(levelDisp).ToString();
-                    tempButton.locker.SetActive(false);
-                    tempButton.star1.SetActive(true);
-                    tempButton.star2.SetActive(true);
-                    tempButton.star3.SetActive(true);
+                    levelButton.scoreText.text = GameData.Instance.GetLevelBestScore(levelDisp).ToString();
+                    levelButton.locker.SetActive(false);
+                    levelButton.star1.SetActive(true);
+                    levelButton.star2.SetActive(true);
+                    levelButton.star3.SetActive(true);
                     int starCount = GameData.Instance.GetLevelStar(levelDisp);
-                    tempButton.star1.GetComponent<Image>().sprite = starCount >= 1 ? switchStates[3] : switchStates[4];
-                    tempButton.star2.GetComponent<Image>().sprite = starCount >= 2 ? switchStates[3] : switchStates[4];
-                    tempButton.star3.GetComponent<Image>().sprite = starCount >= 3 ? switchStates[3] : switchStates[4];
+                    levelButton.star1.GetComponent<Image>().sprite = starCount >= 1 ? switchStates[3] : switchStates[4];
+                    levelButton.star2.GetComponent<Image>().sprite = starCount >= 2 ? switchStates[3] : switchStates[4];
+                    levelButton.star3.GetComponent<Image>().sprite = starCount >= 3 ? switchStates[3] : switchStates[4];
                     g.GetComponent<Image>().sprite = switchStates[0];
                     g.GetComponentInChildren<Button>().enabled = true;
                 }
