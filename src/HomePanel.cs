@@ -273,8 +273,8 @@ public class HomePanel : MonoBehaviour {
     void Leaderboard () {
         if(UM_GameServiceManager.instance.ConnectionSate == UM_ConnectionState.CONNECTED) {
 
-            UM_GameServiceManager.instance.SubmitScore("lb_connect", GameData.Instance.GetBestScore());
-            UM_GameServiceManager.instance.ShowLeaderBoardUI("lb_connect");
+            UM_GameServiceManager.instance.SubmitScore(GameData.LEADBOARD_ID, GameData.Instance.GetBestScore());
+            UM_GameServiceManager.instance.ShowLeaderBoardUI(GameData.LEADBOARD_ID);
 
         } else {
 
@@ -292,8 +292,8 @@ public class HomePanel : MonoBehaviour {
         UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
         Debug.Log("Player Connected");
 
-        UM_GameServiceManager.instance.SubmitScore("lb_connect", GameData.Instance.GetBestScore());
-        UM_GameServiceManager.instance.ShowLeaderBoardUI("lb_connect");
+        UM_GameServiceManager.instance.SubmitScore(GameData.LEADBOARD_ID, GameData.Instance.GetBestScore());
+        UM_GameServiceManager.instance.ShowLeaderBoardUI(GameData.LEADBOARD_ID);
 
     }
 
