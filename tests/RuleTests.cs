@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: the level picker's pages and locks, the ad counts, the language fallback.</summary>
+/// <summary>The rules the game rests on: the level picker's pages and locks, the ad counts, the language fallback.</summary>
 public class RuleTests
 {
     const string Button = "LevelPanel/panel/levelButton(Clone)";

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of ../shared/JOBS.md, played through the example's scene and input.</summary>
-public class JobTests
+/// <summary>One test for each thing the game does for the player, played through the example's scene and input.</summary>
+public class GameTests
 {
     const string Board1 = "    y0     0     2     0     7";
     const string Slid1 = "    y0     2     0     0     7";
